@@ -1,0 +1,25 @@
+using CYVITIX.Service.Base.Services.Discovery;
+using Microsoft.Extensions.Configuration;
+using System.Threading.Tasks;
+using System;
+using ServiceRegister;
+
+namespace CYVITIX.TelephonyEvent.Contract.Services;
+
+[SingletonService(false)]
+public class DiscoverableFive9EventService : DiscoverableService<IFive9EventService>, IServiceUpdateListener
+{
+    private readonly TelephonyEventContract _contract = new TelephonyEventContract();
+
+    public DiscoverableFive9EventService(IServiceProvider services, IConfiguration configuration)
+        : base(services, configuration)
+    {
+    }
+
+    public override string ServiceName => _contract.ServiceName;
+
+    public override Task<IFive9EventService> GetServiceAsync(System.Threading.CancellationToken cancellationToken = default)
+    {
+        return base.GetServiceAsync(_contract.ServiceName, cancellationToken);
+    }
+}

@@ -1,0 +1,10 @@
+using ServiceRegister;
+
+namespace CYVITIX.TelephonyEvent.Contract;
+
+public class TelephonyEventModule : IModule
+{
+    public TelephonyEventModule()
+    {
+    }
+}
