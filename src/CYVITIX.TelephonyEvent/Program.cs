@@ -1,8 +1,12 @@
+using System.Collections.Concurrent;
 using CYVITIX.Service.Base.Authentication;
 using CYVITIX.Service.Base.Services.Context;
 using CYVITIX.TelephonyEvent.Contract;
 using CYVITIX.TelephonyEvent.Contract.Configuration;
 using CYVITIX.TelephonyEvent.Contract.Controllers;
+using CYVITIX.TelephonyEvent.Contract.Models.DTOs;
+using CYVITIX.TelephonyEvent.Contract.Services;
+using CYVITIX.TelephonyEvent.Services;
 using ServiceRegister;
 
 var builder = WebApplication.CreateBuilder(args);
@@ -14,6 +18,10 @@ builder.Services.AddTokenAuthentication();
 builder.Services.AddHttpContextAccessor();
 builder.Services.AddScoped<IRequestData, RequestData>();
 builder.Services.RegisterModule<TelephonyEventModule>();
+
+// Call records by Id, shared by the Five9 and VoIP event services.
+builder.Services.AddSingleton<ConcurrentDictionary<string, CallRecordDto>>();
+builder.Services.AddSingleton<IFive9EventService, Five9EventService>();
 
 var app = builder.Build();
 
