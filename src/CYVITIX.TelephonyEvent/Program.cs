@@ -22,6 +22,7 @@ builder.Services.RegisterModule<TelephonyEventModule>();
 // Call records by Id, shared by the Five9 and VoIP event services.
 builder.Services.AddSingleton<ConcurrentDictionary<string, CallRecordDto>>();
 builder.Services.AddSingleton<IFive9EventService, Five9EventService>();
+builder.Services.AddSingleton<IVoipEventService, VoipEventService>();
 
 var app = builder.Build();
 
