@@ -42,7 +42,7 @@ public class Five9EventService : IFive9EventService
         }
 
         var variables = request.WebhookRequest.Payload.AttachedVariables;
-        var callRecord = GetOrAddCallRecord(variables.CallId);
+        var callRecord = _callRecords.GetOrAddCallRecord(variables.CallId);
         callRecord.RemoteId = variables.CallId;
         callRecord.CalledVia = TelephonyEventSource.Five9;
         callRecord.CustomerPhone = variables.CallAni;
@@ -61,7 +61,7 @@ public class Five9EventService : IFive9EventService
             return Task.FromResult(new Five9Response { Error = InvalidApiKeyError(), Status = Failed });
         }
 
-        GetOrAddCallRecord(request.VseRequest.CallId).Status = request.VseRequest.Status;
+        _callRecords.GetOrAddCallRecord(request.VseRequest.CallId).Status = request.VseRequest.Status;
 
         return Task.FromResult(new Five9Response { Status = Success });
     }
@@ -77,12 +77,12 @@ public class Five9EventService : IFive9EventService
         CallRecordDto callRecord;
         if (string.IsNullOrEmpty(conversation.Five9CallIdInitial))
         {
-            callRecord = GetOrAddCallRecord(Guid.NewGuid().ToString());
+            callRecord = _callRecords.GetOrAddCallRecord(Guid.NewGuid().ToString());
             callRecord.RemoteId = conversation.BotConversationId;
         }
         else
         {
-            callRecord = GetOrAddCallRecord(conversation.Five9CallIdInitial);
+            callRecord = _callRecords.GetOrAddCallRecord(conversation.Five9CallIdInitial);
         }
 
         callRecord.CalledVia = TelephonyEventSource.Five9;
@@ -122,6 +122,4 @@ public class Five9EventService : IFive9EventService
     private bool IsKnownApiKey(string apiKey) => _configuration.ApiKeyDictionary.ContainsKey(apiKey);
 
     private static GrpcError InvalidApiKeyError() => new(StatusCodes.Status401Unauthorized, InvalidApiKey);
-
-    private CallRecordDto GetOrAddCallRecord(string id) => _callRecords.GetOrAdd(id, key => new CallRecordDto { Id = key });
 }

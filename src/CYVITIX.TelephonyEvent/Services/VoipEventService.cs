@@ -62,7 +62,7 @@ public class VoipEventService : IVoipEventService
                 return;
             }
 
-            var callRecord = _callRecords.GetOrAdd(error.Context.CallId, key => new CallRecordDto { Id = key });
+            var callRecord = _callRecords.GetOrAddCallRecord(error.Context.CallId);
             callRecord.Status = CallStatus.Failed.ToString();
             callRecord.CallOutcome = error.ErrorMessage;
         });
@@ -81,7 +81,7 @@ public class VoipEventService : IVoipEventService
 
     private CallRecordDto UpdateCallRecord(string callId, string from, string callDirection, string callStatus)
     {
-        var callRecord = _callRecords.GetOrAdd(callId, key => new CallRecordDto { Id = key });
+        var callRecord = _callRecords.GetOrAddCallRecord(callId);
         callRecord.CalledVia = TelephonyEventSource.Voip;
         callRecord.CustomerPhone = from;
         callRecord.CallDirection = callDirection;
