@@ -107,7 +107,7 @@ namespace CYVITIX.TelephonyEvent.Contract.Controllers
                 )
                 .ConfigureAwait(false);
 
-                return Ok(response);
+                return FormatResponse(response, nameof(HandleBotConversationAsync));
             }
             catch (System.Exception ex)
             {
@@ -179,7 +179,7 @@ namespace CYVITIX.TelephonyEvent.Contract.Controllers
                 )
                 .ConfigureAwait(false);
 
-                return Ok(response);
+                return FormatResponse(response, nameof(GetBotDetailsAsync));
             }
             catch (System.Exception ex)
             {

@@ -188,7 +188,7 @@ namespace CYVITIX.TelephonyEvent.Contract.Controllers
                     _requestData.TenantCode
                 );
 
-                return Ok(response);
+                return FormatResponse(response, nameof(HandleCtiEventAsync));
             }
             catch (System.Exception ex)
             {
@@ -268,7 +268,7 @@ namespace CYVITIX.TelephonyEvent.Contract.Controllers
                 )
                 .ConfigureAwait(false);
 
-                return Ok(response);
+                return FormatResponse(response, nameof(HandleVseEventAsync));
             }
             catch (System.Exception ex)
             {
@@ -342,7 +342,7 @@ namespace CYVITIX.TelephonyEvent.Contract.Controllers
                 )
                 .ConfigureAwait(false);
 
-                return Ok(response);
+                return FormatResponse(response, nameof(HandleBotConversationAsync));
             }
             catch (System.Exception ex)
             {
@@ -415,7 +415,7 @@ namespace CYVITIX.TelephonyEvent.Contract.Controllers
                 )
                 .ConfigureAwait(false);
 
-                return Ok(response);
+                return FormatResponse(response, nameof(GetBotDetailsAsync));
             }
             catch (System.Exception ex)
             {

@@ -1,3 +1,4 @@
+using System.Net;
 using System.Net.Http.Json;
 using System.Security.Cryptography;
 using System.Text;
@@ -114,30 +115,32 @@ public class Five9Tests : IClassFixture<WebApplicationFactory<Program>>
     }
 
     [Fact]
-    public async Task UnknownCallRecordHasNoDetails()
+    public async Task UnknownCallRecordAnswers404()
     {
-        Assert.Equal(JsonValueKind.Null, (await _client.GetCallDetailsAsync("unknown-call-record")).ValueKind);
+        Assert.Equal(HttpStatusCode.NotFound, (await _client.GetAsync("bot-agent/conversation?callRecordId=unknown-call-record")).StatusCode);
     }
 
     [Fact]
-    public async Task WrongApiKeyWritesNothingAndReadsNothing()
+    public async Task WrongApiKeyAnswers401AndWritesNothingAndReadsNothing()
     {
         var callId = Guid.NewGuid().ToString();
         var client = TelephonyEventClient.Create(_factory);
         client.DefaultRequestHeaders.Remove("X-F9-Apikey");
         client.DefaultRequestHeaders.Add("X-F9-Apikey", "wrong-key");
 
-        var cti = await client.PostAsync("five9/cti", CtiEvent(callId));
-        var vse = await client.PostAsync("five9/vse/subscriptions/subscription-1", new { callId, status = "STREAMING_STARTED" });
-        var conversation = await client.PostAsync("bot-agent/conversation", new { bot_conversation_id = "conversation-3", five9_call_id_initial = callId });
+        var cti = await client.PostAsJsonAsync("five9/cti", CtiEvent(callId));
+        var vse = await client.PostAsJsonAsync("five9/vse/subscriptions/subscription-1", new { callId, status = "STREAMING_STARTED" });
+        var conversation = await client.PostAsJsonAsync("bot-agent/conversation", new { bot_conversation_id = "conversation-3", five9_call_id_initial = callId });
 
-        Assert.Equal("failed", cti.GetProperty("status").GetString());
-        Assert.Equal("failed", vse.GetProperty("status").GetString());
-        Assert.Equal("failed", conversation.GetProperty("status").GetString());
-        Assert.Equal("Invalid API key", conversation.GetProperty("message").GetString());
-        Assert.Equal(JsonValueKind.Null, (await _client.GetCallDetailsAsync(callId)).ValueKind);
+        foreach (var response in new[] { cti, vse, conversation })
+        {
+            Assert.Equal(HttpStatusCode.Unauthorized, response.StatusCode);
+            Assert.Contains("\"status\":\"failed\"", await response.Content.ReadAsStringAsync());
+        }
+        Assert.Contains("\"message\":\"Invalid API key\"", await conversation.Content.ReadAsStringAsync());
+        Assert.Equal(HttpStatusCode.NotFound, (await _client.GetAsync($"bot-agent/conversation?callRecordId={callId}")).StatusCode);
         await _client.PostAsync("five9/cti", CtiEvent(callId));
-        Assert.Equal(JsonValueKind.Null, (await client.GetCallDetailsAsync(callId)).ValueKind);
+        Assert.Equal(HttpStatusCode.Unauthorized, (await client.GetAsync($"bot-agent/conversation?callRecordId={callId}")).StatusCode);
     }
 
     [Fact]
@@ -154,5 +157,23 @@ public class Five9Tests : IClassFixture<WebApplicationFactory<Program>>
         Assert.Equal("agent1", details.GetProperty("userName").GetString());
         Assert.Equal("conversation-4", details.GetProperty("transcriptionDetails").GetProperty("remoteId").GetString());
         Assert.Equal(JsonValueKind.Null, details.GetProperty("nextSteps").ValueKind);
+        Assert.Equal("5551230000", details.GetProperty("customerPhone").GetString());
+        Assert.Equal(125, details.GetProperty("callDuration").GetInt32());
+    }
+
+    [Fact]
+    public async Task CtiEventWithoutAttachedValuesKeepsTheRecordedOnes()
+    {
+        var callId = Guid.NewGuid().ToString();
+        await _client.PostAsync("five9/cti", CtiEvent(callId));
+
+        await _client.PostAsync("five9/cti", new { header = new { eventName = "AGENT_ENDED" }, payload = new { attached_variables = new Dictionary<string, string> { ["Call.call_id"] = callId } } });
+
+        var details = await _client.GetCallDetailsAsync(callId);
+        Assert.Equal("AGENT_ENDED", details.GetProperty("status").GetString());
+        Assert.Equal("5551230000", details.GetProperty("customerPhone").GetString());
+        Assert.Equal("Inbound", details.GetProperty("callDirection").GetString());
+        Assert.Equal("agent1", details.GetProperty("userName").GetString());
+        Assert.Equal(125, details.GetProperty("callDuration").GetInt32());
     }
 }

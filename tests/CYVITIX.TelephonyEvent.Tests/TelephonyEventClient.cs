@@ -29,7 +29,7 @@ public static class TelephonyEventClient
     }
 
     /// <summary>
-    /// The call record that GET /bot-agent/conversation answers: null when there is none.
+    /// The call record that GET /bot-agent/conversation answers.
     /// </summary>
     public static async Task<JsonElement> GetCallDetailsAsync(this HttpClient client, string callRecordId, string route = "bot-agent/conversation")
     {

@@ -1,3 +1,5 @@
+using System.Net;
+using System.Net.Http.Json;
 using System.Text.Json;
 using Microsoft.AspNetCore.Mvc.Testing;
 
@@ -70,6 +72,12 @@ public class VoipTests : IClassFixture<WebApplicationFactory<Program>>
         Assert.Equal("+15550003333", details.GetProperty("customerPhone").GetString());
         Assert.Equal("outbound", details.GetProperty("callDirection").GetString());
         Assert.Equal("ringing", details.GetProperty("status").GetString());
+
+        details = await PostAndReadBackAsync("voip/status", callId, new { CallId = callId, CallStatus = "completed" });
+
+        Assert.Equal("+15550003333", details.GetProperty("customerPhone").GetString());
+        Assert.Equal("outbound", details.GetProperty("callDirection").GetString());
+        Assert.Equal("completed", details.GetProperty("status").GetString());
     }
 
     [Fact]
@@ -86,17 +94,19 @@ public class VoipTests : IClassFixture<WebApplicationFactory<Program>>
     }
 
     [Fact]
-    public async Task WrongApiKeyWritesNothing()
+    public async Task WrongApiKeyAnswers400AndWritesNothing()
     {
         var callId = Guid.NewGuid().ToString();
         var client = TelephonyEventClient.Create(_factory);
         client.DefaultRequestHeaders.Remove("X-Voip-Apikey");
         client.DefaultRequestHeaders.Add("X-Voip-Apikey", "wrong-key");
 
-        var response = await client.PostAsync("voip/voicemail", CallEvent(callId));
+        var response = await client.PostAsJsonAsync("voip/voicemail", CallEvent(callId));
 
-        Assert.Equal("failed", response.GetProperty("status").GetString());
-        Assert.Equal("Invalid API key", response.GetProperty("message").GetString());
-        Assert.Equal(JsonValueKind.Null, (await _client.GetCallDetailsAsync(callId)).ValueKind);
+        Assert.Equal(HttpStatusCode.BadRequest, response.StatusCode);
+        var body = await response.Content.ReadFromJsonAsync<JsonElement>();
+        Assert.Equal("failed", body.GetProperty("status").GetString());
+        Assert.Equal("Invalid API key", body.GetProperty("message").GetString());
+        Assert.Equal(HttpStatusCode.NotFound, (await _client.GetAsync($"bot-agent/conversation?callRecordId={callId}")).StatusCode);
     }
 }

@@ -15,4 +15,12 @@ internal static class CallRecords
     {
         return callRecords.GetOrAdd(id, key => new CallRecordDto { Id = key });
     }
+
+    /// <summary>
+    /// An event's value, or the one that the record already holds when the event has none.
+    /// </summary>
+    public static string? ValueOrCurrent(string value, string? current)
+    {
+        return string.IsNullOrEmpty(value) ? current : value;
+    }
 }

@@ -45,11 +45,11 @@ public class Five9EventService : IFive9EventService
         var callRecord = _callRecords.GetOrAddCallRecord(variables.CallId);
         callRecord.RemoteId = variables.CallId;
         callRecord.CalledVia = TelephonyEventSource.Five9;
-        callRecord.CustomerPhone = variables.CallAni;
-        callRecord.CallDirection = variables.CallTypeName;
+        callRecord.CustomerPhone = CallRecords.ValueOrCurrent(variables.CallAni, callRecord.CustomerPhone);
+        callRecord.CallDirection = CallRecords.ValueOrCurrent(variables.CallTypeName, callRecord.CallDirection);
         callRecord.Status = request.WebhookRequest.Header.EventName;
-        callRecord.UserName = variables.AgentUserName;
-        callRecord.CallDuration = (int?)variables.CallLength?.TotalSeconds;
+        callRecord.UserName = CallRecords.ValueOrCurrent(variables.AgentUserName, callRecord.UserName);
+        callRecord.CallDuration = (int?)variables.CallLength?.TotalSeconds ?? callRecord.CallDuration;
 
         return Task.FromResult(new Five9Response { Status = Success });
     }
@@ -86,8 +86,8 @@ public class Five9EventService : IFive9EventService
         }
 
         callRecord.CalledVia = TelephonyEventSource.Five9;
-        callRecord.CustomerPhone = conversation.From;
-        callRecord.CallDuration = (int?)(conversation.InteractionEndTime - conversation.InteractionStartTime)?.TotalSeconds;
+        callRecord.CustomerPhone = CallRecords.ValueOrCurrent(conversation.From, callRecord.CustomerPhone);
+        callRecord.CallDuration = (int?)(conversation.InteractionEndTime - conversation.InteractionStartTime)?.TotalSeconds ?? callRecord.CallDuration;
         callRecord.TranscriptionDetails = new TranscriptionDto
         {
             RemoteId = conversation.BotConversationId,

@@ -83,9 +83,9 @@ public class VoipEventService : IVoipEventService
     {
         var callRecord = _callRecords.GetOrAddCallRecord(callId);
         callRecord.CalledVia = TelephonyEventSource.Voip;
-        callRecord.CustomerPhone = from;
-        callRecord.CallDirection = callDirection;
-        callRecord.Status = callStatus;
+        callRecord.CustomerPhone = CallRecords.ValueOrCurrent(from, callRecord.CustomerPhone);
+        callRecord.CallDirection = CallRecords.ValueOrCurrent(callDirection, callRecord.CallDirection);
+        callRecord.Status = CallRecords.ValueOrCurrent(callStatus, callRecord.Status);
         return callRecord;
     }
 }

@@ -72,7 +72,7 @@ namespace CYVITIX.TelephonyEvent.Contract.Controllers
 
                 var response = await voipEventService.HandleVoipVoicemailAsync(request, callContext).ConfigureAwait(false);
 
-                return Ok(response);
+                return response.Status == "success" ? Ok(response) : BadRequest(response);
             }
             catch (Exception ex)
             {
@@ -118,7 +118,7 @@ namespace CYVITIX.TelephonyEvent.Contract.Controllers
 
                 var response = await voipEventService.HandleVoipRecordedCallAsync(request, callContext).ConfigureAwait(false);
 
-                return Ok(response);
+                return response.Status == "success" ? Ok(response) : BadRequest(response);
             }
             catch (Exception ex)
             {
@@ -145,12 +145,12 @@ namespace CYVITIX.TelephonyEvent.Contract.Controllers
 
                 if (voipEventService == null)
                 {
-                    _logger.LogError("VoIP call status failed: Service not available. CorrelationId: {CallId}, CallStatus: {CallStatus}, TenantCode: {TenantCode}",
+                    _logger.LogError("VoIP call status failed: Service not available. CorrelationId: {CorrelationId}, CallStatus: {CallStatus}, TenantCode: {TenantCode}",
                         callStatusRequest?.CorrelationId, callStatusRequest?.CallStatus, _requestData.TenantCode);
                     return FormatResponse(new ServiceNotAvaliableResponse("IVoipEventService"), nameof(HandleCallStatusAsync));
                 }
 
-                _logger.LogDebug("VoIP service discovered successfully for call status. CorrelationId: {CallId}, TenantCode: {TenantCode}",
+                _logger.LogDebug("VoIP service discovered successfully for call status. CorrelationId: {CorrelationId}, TenantCode: {TenantCode}",
                     callStatusRequest?.CorrelationId, _requestData.TenantCode);
 
                 var callContext = ConfigureCallContext(_requestData, cancellationToken);
@@ -164,7 +164,7 @@ namespace CYVITIX.TelephonyEvent.Contract.Controllers
 
                 var response = await voipEventService.HandleVoipCallStatusAsync(request, callContext).ConfigureAwait(false);
 
-                return Ok(response);
+                return response.Status == "success" ? Ok(response) : BadRequest(response);
             }
             catch (Exception ex)
             {
@@ -210,7 +210,7 @@ namespace CYVITIX.TelephonyEvent.Contract.Controllers
 
                 var response = await voipEventService.HandleVoipErrorAsync(request, callContext).ConfigureAwait(false);
 
-                return Ok(response);
+                return response.Status == "success" ? Ok(response) : BadRequest(response);
             }
             catch (Exception ex)
             {
