@@ -117,7 +117,7 @@ public class Five9Tests : IClassFixture<WebApplicationFactory<Program>>
     [Fact]
     public async Task UnknownCallRecordAnswers404()
     {
-        Assert.Equal(HttpStatusCode.NotFound, (await _client.GetAsync("bot-agent/conversation?callRecordId=unknown-call-record")).StatusCode);
+        Assert.Equal(HttpStatusCode.NotFound, await _client.GetCallDetailsStatusAsync("unknown-call-record"));
     }
 
     [Fact]
@@ -138,9 +138,9 @@ public class Five9Tests : IClassFixture<WebApplicationFactory<Program>>
             Assert.Contains("\"status\":\"failed\"", await response.Content.ReadAsStringAsync());
         }
         Assert.Contains("\"message\":\"Invalid API key\"", await conversation.Content.ReadAsStringAsync());
-        Assert.Equal(HttpStatusCode.NotFound, (await _client.GetAsync($"bot-agent/conversation?callRecordId={callId}")).StatusCode);
+        Assert.Equal(HttpStatusCode.NotFound, await _client.GetCallDetailsStatusAsync(callId));
         await _client.PostAsync("five9/cti", CtiEvent(callId));
-        Assert.Equal(HttpStatusCode.Unauthorized, (await client.GetAsync($"bot-agent/conversation?callRecordId={callId}")).StatusCode);
+        Assert.Equal(HttpStatusCode.Unauthorized, await client.GetCallDetailsStatusAsync(callId));
     }
 
     [Fact]

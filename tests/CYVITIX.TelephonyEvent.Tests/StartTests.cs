@@ -48,8 +48,6 @@ public class StartTests : IClassFixture<WebApplicationFactory<Program>>
             client.DefaultRequestHeaders.Add("Authorization", authorization);
         }
 
-        var response = await client.GetAsync("bot-agent/conversation?callRecordId=call-1");
-
-        Assert.Equal(HttpStatusCode.Unauthorized, response.StatusCode);
+        Assert.Equal(HttpStatusCode.Unauthorized, await client.GetCallDetailsStatusAsync("call-1"));
     }
 }

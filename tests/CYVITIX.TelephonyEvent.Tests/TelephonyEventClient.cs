@@ -1,3 +1,4 @@
+using System.Net;
 using System.Net.Http.Json;
 using System.Text.Json;
 using Microsoft.AspNetCore.Mvc.Testing;
@@ -33,7 +34,17 @@ public static class TelephonyEventClient
     /// </summary>
     public static async Task<JsonElement> GetCallDetailsAsync(this HttpClient client, string callRecordId, string route = "bot-agent/conversation")
     {
-        var body = await client.GetFromJsonAsync<JsonElement>($"{route}?callRecordId={callRecordId}");
+        var body = await client.GetFromJsonAsync<JsonElement>(CallDetailsRoute(callRecordId, route));
         return body.GetProperty("callDetails");
     }
+
+    /// <summary>
+    /// The status code that GET /bot-agent/conversation answers.
+    /// </summary>
+    public static async Task<HttpStatusCode> GetCallDetailsStatusAsync(this HttpClient client, string callRecordId)
+    {
+        return (await client.GetAsync(CallDetailsRoute(callRecordId))).StatusCode;
+    }
+
+    private static string CallDetailsRoute(string callRecordId, string route = "bot-agent/conversation") => $"{route}?callRecordId={callRecordId}";
 }

@@ -107,6 +107,6 @@ public class VoipTests : IClassFixture<WebApplicationFactory<Program>>
         var body = await response.Content.ReadFromJsonAsync<JsonElement>();
         Assert.Equal("failed", body.GetProperty("status").GetString());
         Assert.Equal("Invalid API key", body.GetProperty("message").GetString());
-        Assert.Equal(HttpStatusCode.NotFound, (await _client.GetAsync($"bot-agent/conversation?callRecordId={callId}")).StatusCode);
+        Assert.Equal(HttpStatusCode.NotFound, await _client.GetCallDetailsStatusAsync(callId));
     }
 }
