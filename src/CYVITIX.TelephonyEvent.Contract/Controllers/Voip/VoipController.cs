@@ -55,7 +55,7 @@ namespace CYVITIX.TelephonyEvent.Contract.Controllers
                 {
                     _logger.LogError("VoIP voicemail failed: Service not available. CallId: {CallId}, TenantCode: {TenantCode}",
                         voicemailRequest?.CallId, _requestData.TenantCode);
-                    return FormatResponse(new ServiceNotAvaliableResponse("IVoipEventService"), nameof(HandleVoicemailAsync));
+                    return FormatResponse(new ServiceNotAvaliableResponse(nameof(IVoipEventService)), nameof(HandleVoicemailAsync));
                 }
 
                 _logger.LogDebug("VoIP service discovered successfully for voicemail. CallId: {CallId}, TenantCode: {TenantCode}",
@@ -101,7 +101,7 @@ namespace CYVITIX.TelephonyEvent.Contract.Controllers
                 {
                     _logger.LogError("VoIP recorded call failed: Service not available. CallId: {CallId}, TenantCode: {TenantCode}",
                         recordedCallRequest?.CallId, _requestData.TenantCode);
-                    return FormatResponse(new ServiceNotAvaliableResponse("IVoipEventService"), nameof(HandleRecordedCallAsync));
+                    return FormatResponse(new ServiceNotAvaliableResponse(nameof(IVoipEventService)), nameof(HandleRecordedCallAsync));
                 }
 
                 _logger.LogDebug("VoIP service discovered successfully for recorded call. CallId: {CallId}, TenantCode: {TenantCode}",
@@ -147,7 +147,7 @@ namespace CYVITIX.TelephonyEvent.Contract.Controllers
                 {
                     _logger.LogError("VoIP call status failed: Service not available. CorrelationId: {CorrelationId}, CallStatus: {CallStatus}, TenantCode: {TenantCode}",
                         callStatusRequest?.CorrelationId, callStatusRequest?.CallStatus, _requestData.TenantCode);
-                    return FormatResponse(new ServiceNotAvaliableResponse("IVoipEventService"), nameof(HandleCallStatusAsync));
+                    return FormatResponse(new ServiceNotAvaliableResponse(nameof(IVoipEventService)), nameof(HandleCallStatusAsync));
                 }
 
                 _logger.LogDebug("VoIP service discovered successfully for call status. CorrelationId: {CorrelationId}, TenantCode: {TenantCode}",
@@ -193,7 +193,7 @@ namespace CYVITIX.TelephonyEvent.Contract.Controllers
                 {
                     _logger.LogError("VoIP error failed: Service not available. ErrorCode: {ErrorCode}, TenantCode: {TenantCode}",
                         errorRequest?.ErrorCode, _requestData.TenantCode);
-                    return FormatResponse(new ServiceNotAvaliableResponse("IVoipEventService"), nameof(HandleErrorAsync));
+                    return FormatResponse(new ServiceNotAvaliableResponse(nameof(IVoipEventService)), nameof(HandleErrorAsync));
                 }
 
                 _logger.LogDebug("VoIP service discovered successfully for error. ErrorCode: {ErrorCode}, TenantCode: {TenantCode}",
